@@ -1,0 +1,6 @@
+namespace NorriTro.WebControls {
+	public enum ButtonPosition {
+		Left,
+		Right
+	}
+}

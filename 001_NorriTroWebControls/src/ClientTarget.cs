@@ -1,0 +1,7 @@
+namespace NorriTro.WebControls {
+	public enum ClientTarget {
+		Auto,
+		UpLevel,
+		DownLevel,
+	}
+}

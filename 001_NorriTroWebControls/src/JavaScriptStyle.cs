@@ -1,0 +1,52 @@
+using System.Text;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+
+namespace NorriTro.WebControls
+{
+    internal class JavaScriptStyle
+    {
+		private string cssClass;
+        private string style;
+
+		public string CssClass
+		{
+			get { return cssClass; }
+		}
+
+		public string Style
+		{
+			get { return style; }
+		}
+
+        public JavaScriptStyle(Page page, Style style, WebControl webControl)
+        {
+            webControl.ApplyStyle(style);
+            webControl.Attributes["runat"] = "server";
+
+            string controlHtml = RenderControlToString(webControl);
+
+            Control properties1 = page.ParseControl(controlHtml).Controls[0];
+            PropertyInfo propConnection3 = properties1.GetType().GetProperty("Attributes");
+            System.Web.UI.AttributeCollection collection = (System.Web.UI.AttributeCollection)propConnection3.GetValue(properties1, null);
+            this.cssClass = collection["class"];
+            this.style = collection["style"];
+        }
+
+		public static string RenderControlToString(System.Web.UI.Control control)
+		{
+			StringWriter writer = new StringWriter(new StringBuilder(), System.Globalization.CultureInfo.InvariantCulture);
+			HtmlTextWriter htmlWriter = new HtmlTextWriter(writer);
+			control.RenderControl(htmlWriter);
+			return writer.ToString();
+		}
+
+    }
+}

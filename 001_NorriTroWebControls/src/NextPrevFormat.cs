@@ -1,0 +1,8 @@
+namespace NorriTro.WebControls {
+	public enum NextPrevFormat {
+		CustomText,
+		ShortMonth,
+		FullMonth,
+		Image
+	}
+}

@@ -1,0 +1,8 @@
+namespace NorriTro.WebControls {
+	public enum ResourceLocationType {
+		None,
+		Inline,
+		File,
+		Embedded
+	}
+}

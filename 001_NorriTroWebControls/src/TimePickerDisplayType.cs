@@ -1,0 +1,8 @@
+namespace NorriTro.WebControls {
+	public enum TimePickerDisplayType {
+		MultipleTextBox,
+		SingleTextBox,
+		MultipleDropDownList,
+		SingleDropDownList
+	}
+}

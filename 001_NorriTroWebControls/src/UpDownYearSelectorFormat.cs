@@ -1,0 +1,6 @@
+namespace NorriTro.WebControls {
+	public enum UpDownYearSelectorFormat {
+		CustomText,
+		Image,
+	}
+}
