@@ -187,6 +187,9 @@ namespace MSSetupAction
 			using (SqlCommand command = new SqlCommand())
 			{
 				command.Connection = connection;
+				string[] files = Directory.GetFiles(targetDirectory, "*.sql");
+				Array.Sort(files, StringComparer.Ordinal);
+				foreach (string file in files) ExecSql(connectionString, file);
 			}
 		}
 

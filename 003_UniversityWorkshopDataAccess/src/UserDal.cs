@@ -52,9 +52,9 @@ namespace University.Workshop.DataAccess {
 		
 				SqlConnection dbcon = new SqlConnection(ConnString);
 				SqlCommand cmd = dbcon.CreateCommand();
-				cmd.CommandText = "SELECT * FROM [USER] Where Email=@Email and Password=@Password";
+				cmd.CommandText = "SELECT * FROM [USER] Where Email=@Email and PasswordHash=@Password";
 				cmd.Parameters.AddWithValue("Email", email);
-				cmd.Parameters.AddWithValue("Password", password);	
+				cmd.Parameters.AddWithValue("Password", password.GetHashCode().ToString());	
 				
 				try
 				{
@@ -67,7 +67,7 @@ namespace University.Workshop.DataAccess {
 					
 					User user = new User();
 					while( reader.Read() ) {
-						user.Password = reader["Password"].ToString();
+						user.Password = reader["PasswordHash"].ToString();
 						user.ContactInformation.Email = reader["Email"].ToString();
 						user.PersonalInformation.FirstName = reader["FirstName"].ToString();
 					}
