@@ -77,20 +77,59 @@ namespace NorriTro.WebControls
 		{
 			base.OnPreRender (e);
 			this.Page.PreRenderComplete += new EventHandler(this.Page_PreRenderComplete);
+			if (this is IPostBackDataHandler)
+				Page.RegisterRequiresPostBack(this);
 		}
 
 		protected override void Render(HtmlTextWriter writer)
 		{
 			if (Page != null)
 				Page.VerifyRenderingInServerForm(this); 
+			if (!DesignMode && !IsLicensed)
+			{
+				writer.Write(LicenseNotice);
+				return;
+			}
 			base.Render(writer);
 		}
 
 		protected virtual void Page_PreRenderComplete(object sender, EventArgs e)
-		{}
+		{
+			if (!DesignMode && !IsDownLevel && IsLicensed)
+			{
+				ClientScript.RegisterClientScriptInclude("NorriTro.WebControls.Scripts.elroria.js");
+				ClientScript.RegisterStartupScript(ClientScriptManager.CultureVariableName, ClientCultureObjectScript);
+				ClientScript.RegisterStartupScript(ClientID + "_Init", ClientInitializationScript);
+				ClientScript.RenderScripts();
+			}
+		}
 		protected virtual string ClientInitializationScript{get {return string.Empty;}}
 		protected virtual string ClientClickScript{get {return string.Empty;}}
 		protected virtual string ClientCultureObjectScript{get {return string.Empty;}}
+
+		#region Licence
+		private const string LicenseNotice = "<span class=\"bdpLicenseNotice\">NorriTro.WebControls: no valid license key for this server.</span>";
+
+		/// <summary>
+		/// Gets a value indicating whether the controls may render: on a local request, or with a key in appSettings
+		/// "NorriTro.WebControls.LicenseKey" that LicenseManager accepts (a key it cannot read is refused).
+		/// </summary>
+		private static bool IsLicensed
+		{
+			get
+			{
+				try
+				{
+					return Helpers.IsLocalHost || LicenseManager.CheckKey(
+						System.Configuration.ConfigurationManager.AppSettings["NorriTro.WebControls.LicenseKey"]);
+				}
+				catch
+				{
+					return false;
+				}
+			}
+		}
+		#endregion
 
 	}
 }

@@ -81,6 +81,7 @@ namespace NorriTro.WebControls
 		DefaultValueAttribute(""),
 		DescriptionAttribute("Gets or sets a constant value to compare with the value entered by the user into the date control being validated.")
 		]
+		[TypeConverter(typeof(DateTimeInstanceConverter))]
 		public DateTime DateToCompare
 		{
 			get

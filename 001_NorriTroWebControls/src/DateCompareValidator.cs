@@ -79,6 +79,7 @@ namespace NorriTro.WebControls
 			[Description("Gets or sets a constant value to compare with the value entered by the user into the date control being validated.")]
       [Category("Behavior")]
 			[DefaultValue("")]
+			[TypeConverter(typeof(DateTimeInstanceConverter))]
 			public DateTime DateToCompare
 			{
 				get

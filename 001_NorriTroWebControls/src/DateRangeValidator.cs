@@ -68,6 +68,7 @@ namespace NorriTro.WebControls {
         Category("Behavior"),
         Description("Gets or sets the maximum date of the validation range.")
         ]
+        [TypeConverter(typeof(DateTimeInstanceConverter))]
         public DateTime MaximumDate
         {
             get
@@ -96,6 +97,7 @@ namespace NorriTro.WebControls {
         Category("Behavior"),
         Description("Gets or sets the minimum date of the validation range.")
         ]
+        [TypeConverter(typeof(DateTimeInstanceConverter))]
         public DateTime MinimumDate
         {
             get

@@ -29,15 +29,10 @@ namespace NorriTro.WebControls
         public JavaScriptStyle(Page page, Style style, WebControl webControl)
         {
             webControl.ApplyStyle(style);
-            webControl.Attributes["runat"] = "server";
 
-            string controlHtml = RenderControlToString(webControl);
-
-            Control properties1 = page.ParseControl(controlHtml).Controls[0];
-            PropertyInfo propConnection3 = properties1.GetType().GetProperty("Attributes");
-            System.Web.UI.AttributeCollection collection = (System.Web.UI.AttributeCollection)propConnection3.GetValue(properties1, null);
-            this.cssClass = collection["class"];
-            this.style = collection["style"];
+            // The class and style attributes that the control renders (Page.ParseControl does not compile under Mono).
+            this.cssClass = webControl.CssClass;
+            this.style = webControl.ControlStyle.GetStyleAttributes(page).Value;
         }
 
 		public static string RenderControlToString(System.Web.UI.Control control)

@@ -23,6 +23,7 @@ namespace NorriTro.WebControls
 		CategoryAttribute("Behavior"),
 		DescriptionAttribute("Gets or sets the maximum date of the validation range.")
 		]
+		[TypeConverter(typeof(DateTimeInstanceConverter))]
 		public DateTime MaximumDate
 		{
 			get
@@ -45,6 +46,7 @@ namespace NorriTro.WebControls
 		CategoryAttribute("Behavior"),
 		DescriptionAttribute("Gets or sets the minimum date of the validation range.")
 		]
+		[TypeConverter(typeof(DateTimeInstanceConverter))]
 		public DateTime MinimumDate
 		{
 			get

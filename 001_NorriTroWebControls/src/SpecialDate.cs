@@ -11,7 +11,7 @@ namespace NorriTro.WebControls
 	/// </summary>
 	[Description("A special day object which can be added to a SpecialDateCollection.")]
 	[ToolboxItem(false)]
-	public class SpecialDate : BDPControl
+	public class SpecialDate : BDPControl, IStateManager
 	{
 		#region Instance Variables
 		private Style _Style;
@@ -92,6 +92,7 @@ namespace NorriTro.WebControls
 		/// </summary>
 		[Description("Gets or sets the System.DateTime value of the SpecialDate.")]
         [DefaultValue(typeof(DateTime), "1/1/0001")]
+		[TypeConverter(typeof(DateTimeInstanceConverter))]
 		public DateTime Date
 		{
 			get
@@ -164,6 +165,66 @@ namespace NorriTro.WebControls
 
 		#endregion
 
-	
+		#region View State
+		/// <summary>
+		/// Marks the whole state of the SpecialDate, its Style included, to be saved.
+		/// </summary>
+		internal void SetDirty()
+		{
+			ViewState.SetDirty(true);
+			Style copy = new Style();
+			copy.CopyFrom(Style);
+			Style.CopyFrom(copy);
+		}
+
+		/// <summary>
+		/// Starts tracking the view state of the SpecialDate and of its Style.
+		/// </summary>
+		protected override void TrackViewState()
+		{
+			base.TrackViewState();
+			((IStateManager)Style).TrackViewState();
+		}
+
+		/// <summary>
+		/// Saves the view state of the SpecialDate and of its Style as a Pair, as SpecialDateCollection reads it.
+		/// </summary>
+		protected override object SaveViewState()
+		{
+			object baseState = base.SaveViewState();
+			object styleState = ((IStateManager)Style).SaveViewState();
+			return (baseState == null && styleState == null) ? null : new Pair(baseState, styleState);
+		}
+
+		/// <summary>
+		/// Restores the view state of the SpecialDate and of its Style.
+		/// </summary>
+		protected override void LoadViewState(object savedState)
+		{
+			Pair state = (Pair)savedState;
+			base.LoadViewState(state.First);
+			((IStateManager)Style).LoadViewState(state.Second);
+		}
+
+		bool IStateManager.IsTrackingViewState
+		{
+			get { return IsTrackingViewState; }
+		}
+
+		void IStateManager.TrackViewState()
+		{
+			TrackViewState();
+		}
+
+		object IStateManager.SaveViewState()
+		{
+			return SaveViewState();
+		}
+
+		void IStateManager.LoadViewState(object state)
+		{
+			LoadViewState(state);
+		}
+		#endregion
 	}
 }

@@ -21,7 +21,7 @@ namespace NorriTro.WebControls
 	public class SpecialDates : BDPControl
 	{
 		#region Instance Variables
-		private List<SpecialDate> _Dates;
+		private SpecialDateCollection _Dates;
 		#endregion
 
         /// <summary>
@@ -50,14 +50,48 @@ namespace NorriTro.WebControls
 		/// Gets the SpecialDateCollection of SpecialDate objects.
 		/// </summary>
 		[Description("Gets the SpecialDateCollection of SpecialDate objects.")]
-		public List<SpecialDate> Dates
+		public SpecialDateCollection Dates
 		{
 			get 
 			{
-                if (_Dates == null) { _Dates = new List<SpecialDate>(); }
+                if (_Dates == null) { _Dates = new SpecialDateCollection(); }
 				return _Dates;
 			}
 
+		}
+		#endregion
+
+		#region View State
+		/// <summary>
+		/// Starts tracking the view state of the control and of its dates.
+		/// </summary>
+		protected override void TrackViewState()
+		{
+			base.TrackViewState();
+			Dates.TrackViewState();
+		}
+
+		/// <summary>
+		/// Saves the view state of the control and of its dates, so that dates added in code survive a postback.
+		/// </summary>
+		protected override object SaveViewState()
+		{
+			object baseState = base.SaveViewState();
+			object datesState = Dates.SaveViewState();
+			return (baseState == null && datesState == null) ? null : new Pair(baseState, datesState);
+		}
+
+		/// <summary>
+		/// Restores the view state of the control and of its dates.
+		/// </summary>
+		protected override void LoadViewState(object savedState)
+		{
+			if (savedState != null)
+			{
+				Pair state = (Pair)savedState;
+				base.LoadViewState(state.First);
+				Dates.LoadViewState(state.Second);
+			}
 		}
 		#endregion
 

@@ -129,7 +129,7 @@ namespace NorriTro.WebControls {
 			TimeSpan value1 = tp1.SelectedTime;
 			TimeSpan value2 = tp2.SelectedTime;
 
-			int timeDifference = Convert.ToInt32(value2.Subtract(value1).TotalMilliseconds, CultureInfo.InvariantCulture);
+			int timeDifference = System.Convert.ToInt32(value2.Subtract(value1).TotalMilliseconds, CultureInfo.InvariantCulture);
 
 			return Compare(timeDifference.ToString(CultureInfo.InvariantCulture), Difference.ToString(CultureInfo.InvariantCulture), Operator, Type);
 		}
