@@ -3,4 +3,5 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build Solution.slnx
-dotnet test Solution.slnx --no-build
+stubs/with-stand-ins.sh dotnet test Solution.slnx --no-build
+(cd tests/scripts && npm ci --no-audit --no-fund && node --test)
