@@ -40,7 +40,8 @@ Elroria.pad = function (n, len)
 	return s;
 };
 
-// Culture names: monthNames, abbreviatedMonthNames, dayNames, abbreviatedDayNames (Sunday first), firstDayOfWeek, amDesignator, pmDesignator.
+// Culture names: monthNames, abbreviatedMonthNames, dayNames, abbreviatedDayNames (Sunday first), firstDayOfWeek, amDesignator, pmDesignator;
+// numericDateFormat: the pattern of a date typed as numbers in the culture's order, read when the text does not match dateFormat.
 Elroria.Culture = function (o)
 {
 	Elroria.copy(this, o);
@@ -169,10 +170,10 @@ Elroria.DatePicker.prototype.isNull = function ()
 	return this.getText() == "";
 };
 
-// The date the text holds (read by dateFormat), at midnight, or null.
+// The date the text holds (read by dateFormat, else by the culture's numericDateFormat), at midnight, or null.
 Elroria.DatePicker.prototype.getSelectedDate = function ()
 {
-	var v = this.culture.parse(this.getText(), this.dateFormat);
+	var v = this.culture.parse(this.getText(), this.dateFormat) || this.culture.parse(this.getText(), this.culture.numericDateFormat || this.dateFormat);
 	var date = v && new Date(v.y, v.M - 1, v.d);
 	return date && date.getMonth() == v.M - 1 && date.getDate() == v.d ? date : null;
 };

@@ -29,6 +29,12 @@
 		<div>SingleTextBox: <bdp:TimePicker ID="SingleTextBox" runat="server" DisplayType="SingleTextBox" /></div>
 		<div>MultipleDropDownList: <bdp:TimePicker ID="MultipleDropDownList" runat="server" DisplayType="MultipleDropDownList" /></div>
 		<div>SingleDropDownList: <bdp:TimePicker ID="SingleDropDownList" runat="server" DisplayType="SingleDropDownList" /></div>
+		<div>
+			<bdp:DateRequiredValidator ID="StartRequired" runat="server" ControlToValidate="Start" ErrorMessage="Enter a date." />
+			<bdp:DateRangeValidator ID="StartRange" runat="server" ControlToValidate="Start" MinimumDate="2025-01-01" MaximumDate="2025-12-31" ErrorMessage="The date must be in 2025." />
+			<bdp:DateCompareValidator ID="LiteCompare" runat="server" ControlToValidate="Lite" ControlToCompare="Start" Operator="GreaterThanEqual" ErrorMessage="Lite must not be before the date." />
+			<bdp:TimeCompareValidator ID="TimeCompare" runat="server" ControlToValidate="SingleTextBox" TimeToCompare="09:00:00" Operator="GreaterThanEqual" ErrorMessage="SingleTextBox must be 9:00 AM or later." />
+		</div>
 		<bdp:SpecialDates ID="Holidays" runat="server">
 			<Dates>
 				<bdp:SpecialDate Date="2025-07-04" Text="Independence Day" />

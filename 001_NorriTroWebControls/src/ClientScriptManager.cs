@@ -136,7 +136,8 @@ namespace NorriTro.WebControls
 				+ ", abbreviatedDayNames:" + BuildArray(info.AbbreviatedDayNames, 7)
 				+ ", firstDayOfWeek:" + ((int)info.FirstDayOfWeek).ToString(CultureInfo.InvariantCulture)
 				+ ", amDesignator:" + Quote(info.AMDesignator)
-				+ ", pmDesignator:" + Quote(info.PMDesignator) + "});";
+				+ ", pmDesignator:" + Quote(info.PMDesignator)
+				+ ", numericDateFormat:" + Quote(BasicDatePicker.NumericDatePattern) + "});";
 		}
 
 		private static string BuildArray(string[] names, int count)

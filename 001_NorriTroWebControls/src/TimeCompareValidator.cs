@@ -128,7 +128,7 @@ namespace NorriTro.WebControls {
         /// When overridden in a derived class, this method writes the opening HTML tag attributes for the validator to the specified output stream.
         /// </summary>
         /// <param name="writer">The <see cref="T:System.Web.UI.HtmlTextWriter"/> stream writer for the output. </param>
-		protected override void AddAttributesToRender(HtmlTextWriter writer) { }
+		protected override void AddAttributesToRender(HtmlTextWriter writer) { base.AddAttributesToRender(writer); }
 
         /// <summary>
         /// When overridden in a derived class, this method contains the code to determine if the value entered into the associated input control is valid.
@@ -152,7 +152,7 @@ namespace NorriTro.WebControls {
 			} else
 				value2 = TimeToCompare;
 
-			return BasicTimeValidatorCompare(value1, value2, Operator);
+			return BasicTimeValidatorCompare(value2, value1, Operator);
 		}
 
         /// <summary>

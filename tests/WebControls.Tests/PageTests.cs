@@ -8,7 +8,8 @@ using Xunit;
 
 namespace WebControls.Tests
 {
-	public class PageTests : IClassFixture<Host>
+	[Collection("Host")]
+	public class PageTests
 	{
 		private const string Notice = "<span class=\"bdpLicenseNotice\">NorriTro.WebControls: no valid license key for this server.</span>";
 		private readonly Host host;
