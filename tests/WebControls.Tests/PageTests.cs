@@ -19,19 +19,6 @@ namespace WebControls.Tests
 			this.host = host;
 		}
 
-		private string Send(HttpRequestMessage request)
-		{
-			HttpResponseMessage response = host.Http.SendAsync(request).Result;
-			string body = response.Content.ReadAsStringAsync().Result;
-			Assert.True(response.IsSuccessStatusCode, body);
-			return body;
-		}
-
-		private string Get(string url)
-		{
-			return Send(new HttpRequestMessage(HttpMethod.Get, new Uri(new Uri(Host.Url), url)));
-		}
-
 		private static string Attribute(string tag, string name)
 		{
 			return WebUtility.HtmlDecode(Regex.Match(tag, " " + name + "=\"([^\"]*)\"").Groups[1].Value);
@@ -40,7 +27,7 @@ namespace WebControls.Tests
 		// Gets Default.aspx and posts its form back as a browser does, with the given name/value pairs typed in and Submit clicked.
 		private string PostBack(params string[] values)
 		{
-			string page = Get("Default.aspx");
+			string page = host.Get("Default.aspx");
 			Dictionary<string, string> form = new Dictionary<string, string>();
 			foreach (Match input in Regex.Matches(page, "<input [^>]*type=\"(hidden|text)\"[^>]*>"))
 				form[Attribute(input.Value, "name")] = Attribute(input.Value, "value");
@@ -54,7 +41,7 @@ namespace WebControls.Tests
 				form[values[i]] = values[i + 1];
 			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Host.Url + "Default.aspx");
 			request.Content = new FormUrlEncodedContent(form);
-			return Send(request);
+			return host.Send(request);
 		}
 
 		[Fact]
@@ -84,7 +71,7 @@ namespace WebControls.Tests
 		[Fact]
 		public void Get_RendersEachDisplayTypesParts()
 		{
-			string page = Get("Default.aspx");
+			string page = host.Get("Default.aspx");
 
 			foreach (string part in new string[] { "id=\"Start_TextBox\"", "id=\"Start_Trigger\"", "id=\"Lite_TextBox\"",
 				"id=\"MultipleTextBox_Hour\"", "id=\"MultipleTextBox_Minute\"", "<select name=\"MultipleTextBox$Designator\"",
@@ -110,16 +97,16 @@ namespace WebControls.Tests
 			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, "http://127.0.0.2:8085/Default.aspx");
 			request.Headers.Host = "webcontrols.example";
 
-			Assert.Contains(Notice, Send(request));
-			Assert.DoesNotContain(Notice, Get("Default.aspx"));
+			Assert.Contains(Notice, host.Send(request));
+			Assert.DoesNotContain(Notice, host.Get("Default.aspx"));
 		}
 
 		[Fact]
 		public void ScriptManagerPage_GetsPickersScripts()
 		{
-			string page = Get("Ajax.aspx");
+			string page = host.Get("Ajax.aspx");
 			Match include = Regex.Matches(page, "<script src=\"([^\"]*(?:Web|Script)Resource\\.axd[^\"]*)\"").Cast<Match>()
-				.First(m => Get(WebUtility.HtmlDecode(m.Groups[1].Value)).Contains("Elroria.DatePicker"));
+				.First(m => host.Get(WebUtility.HtmlDecode(m.Groups[1].Value)).Contains("Elroria.DatePicker"));
 
 			Assert.InRange(include.Index, 0, page.IndexOf("new Elroria.DatePicker({id:\"Start\""));
 			Assert.Contains("new Elroria.TimePicker({id:\"Time\"", page);

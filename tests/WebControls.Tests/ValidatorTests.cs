@@ -18,19 +18,6 @@ namespace WebControls.Tests
 			this.host = host;
 		}
 
-		private string Send(HttpRequestMessage request)
-		{
-			HttpResponseMessage response = host.Http.SendAsync(request).Result;
-			string body = response.Content.ReadAsStringAsync().Result;
-			Assert.True(response.IsSuccessStatusCode, body);
-			return body;
-		}
-
-		private string Get(string url)
-		{
-			return Send(new HttpRequestMessage(HttpMethod.Get, new Uri(new Uri(Host.Url), url)));
-		}
-
 		// Types a, b (dates) and t, u (times) into Validators.aspx, submits it and returns the ids of the validators that show their message.
 		[Theory]
 		[InlineData("7/5/2025", "7/1/2025", "1:00 PM", "11:30 AM", "Cmp,OCmp,Cust,TCmp,TDiff")]
@@ -38,7 +25,7 @@ namespace WebControls.Tests
 		[InlineData("", "no date", "1:00 PM", "25:00 PM", "Req,IsD,OReq,IsT")]
 		public void PostBack_ShowsTheMessagesOfInvalidValidators(string a, string b, string t, string u, string failed)
 		{
-			Dictionary<string, string> form = Regex.Matches(Get("Validators.aspx"), "<input type=\"hidden\" name=\"(\\w+)\" id=\"\\w+\" value=\"([^\"]*)\"")
+			Dictionary<string, string> form = Regex.Matches(host.Get("Validators.aspx"), "<input type=\"hidden\" name=\"(\\w+)\" id=\"\\w+\" value=\"([^\"]*)\"")
 				.Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
 			form["A$TextBox"] = a;
 			form["B$TextBox"] = b;
@@ -48,15 +35,15 @@ namespace WebControls.Tests
 			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Host.Url + "Validators.aspx");
 			request.Content = new FormUrlEncodedContent(form);
 
-			Assert.Equal(failed, string.Join(",", Regex.Matches(Send(request), "<span id=\"(\\w+)\"[^>]* style=\"color:Red;\"").Cast<Match>().Select(m => m.Groups[1].Value)));
+			Assert.Equal(failed, string.Join(",", Regex.Matches(host.Send(request), "<span id=\"(\\w+)\"[^>]* style=\"color:Red;\"").Cast<Match>().Select(m => m.Groups[1].Value)));
 		}
 
 		[Fact]
 		public void Page_NamesEvaluationFunctionsThatValidationJsDefines()
 		{
-			string page = Get("Validators.aspx");
+			string page = host.Get("Validators.aspx");
 			string script = Regex.Matches(page, "<script src=\"(/WebResource.axd[^\"]*)\"").Cast<Match>()
-				.Select(m => Get(WebUtility.HtmlDecode(m.Groups[1].Value))).Single(s => s.Contains("function BasicValidatorResult"));
+				.Select(m => host.Get(WebUtility.HtmlDecode(m.Groups[1].Value))).Single(s => s.Contains("function BasicValidatorResult"));
 			MatchCollection names = Regex.Matches(page, "evaluationfunction(?:=| = )\"(\\w+)\"");
 
 			Assert.Equal(14, names.Count);
