@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Security.Cryptography;
 using University.Workshop.Model;
 using University.Workshop.Model.Exceptions;
 
@@ -14,7 +15,7 @@ namespace University.Workshop.DataAccess {
 			SqlCommand cmd = dbcon.CreateCommand();
 			cmd.CommandText = "INSERT INTO [USER](State, PasswordHash, FirstName, LastName, Gender, Birthday, Email, Phone, MovilePhone, Department, City) VALUES(@state, @passwordHash, @firstName, @lastName, @gender, @birthday, @email, @phone, @movilephone, @department, @city)";
 			cmd.Parameters.AddWithValue("state", user.State);
-			cmd.Parameters.AddWithValue("passwordHash", user.Password.GetHashCode().ToString());
+			cmd.Parameters.AddWithValue("passwordHash", HashPassword(user.Password));
 			cmd.Parameters.AddWithValue("firstName", user.PersonalInformation.FirstName);
 			cmd.Parameters.AddWithValue("lastName", user.PersonalInformation.LastName);
 			cmd.Parameters.AddWithValue("gender", user.PersonalInformation.Gender);
@@ -52,9 +53,8 @@ namespace University.Workshop.DataAccess {
 		
 				SqlConnection dbcon = new SqlConnection(ConnString);
 				SqlCommand cmd = dbcon.CreateCommand();
-				cmd.CommandText = "SELECT * FROM [USER] Where Email=@Email and PasswordHash=@Password";
+				cmd.CommandText = "SELECT * FROM [USER] Where Email=@Email";
 				cmd.Parameters.AddWithValue("Email", email);
-				cmd.Parameters.AddWithValue("Password", password.GetHashCode().ToString());	
 				
 				try
 				{
@@ -67,6 +67,9 @@ namespace University.Workshop.DataAccess {
 					
 					User user = new User();
 					while( reader.Read() ) {
+						if(!VerifyPassword(password, reader["PasswordHash"].ToString())) {
+							return null;
+						}
 						user.Password = reader["PasswordHash"].ToString();
 						user.ContactInformation.Email = reader["Email"].ToString();
 						user.PersonalInformation.FirstName = reader["FirstName"].ToString();
@@ -156,6 +159,34 @@ namespace University.Workshop.DataAccess {
 					dbcon.Close();
 					updateUserCommand.Dispose();
 				}
+			}
+		}
+
+		/// <summary>Salted PBKDF2 (SHA-256) hash of a password: 16 bytes of random salt, then 20 bytes of hash, in Base64.</summary>
+		private static string HashPassword(string password) {
+			using(Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password, 16, 10000, HashAlgorithmName.SHA256)) {
+				byte[] hash = new byte[36];
+				Buffer.BlockCopy(pbkdf2.Salt, 0, hash, 0, 16);
+				Buffer.BlockCopy(pbkdf2.GetBytes(20), 0, hash, 16, 20);
+				return Convert.ToBase64String(hash);
+			}
+		}
+
+		/// <summary>Whether the password gives the hash that HashPassword stored; a hash in another form matches no password.</summary>
+		private static bool VerifyPassword(string password, string passwordHash) {
+			if(passwordHash.Length != 48) {
+				return false;
+			}
+			byte[] hash = Convert.FromBase64String(passwordHash);
+			byte[] salt = new byte[16];
+			Buffer.BlockCopy(hash, 0, salt, 0, 16);
+			using(Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password, salt, 10000, HashAlgorithmName.SHA256)) {
+				byte[] expected = pbkdf2.GetBytes(20);
+				int difference = 0;
+				for(int i = 0; i < expected.Length; i++) {
+					difference |= expected[i] ^ hash[16 + i];
+				}
+				return difference == 0;
 			}
 		}
 

@@ -47,6 +47,16 @@ namespace DataAccess.Tests
 		}
 
 		[Fact]
+		public void PasswordHashIsSalted()
+		{
+			Insert("salt1@test");
+			Insert("salt2@test");
+			string first = UserDal.UserExists("salt1@test", "pw").Password;
+			Assert.NotEqual("pw".GetHashCode().ToString(), first);
+			Assert.NotEqual(first, UserDal.UserExists("salt2@test", "pw").Password);
+		}
+
+		[Fact]
 		public void GetUserByEmail()
 		{
 			long id = Insert("get@test").Id;
