@@ -16,7 +16,8 @@ namespace MSSetupAction.Example
 			foreach (string arg in args)
 			{
 				int equals = arg.IndexOf('=');
-				context.Parameters[arg.Substring(1, equals - 1)] = arg.Substring(equals + 1);
+				if (equals < 0) context.Parameters[arg.Substring(1)] = "true";
+				else context.Parameters[arg.Substring(1, equals - 1)] = arg.Substring(equals + 1);
 			}
 			AppCustomAction action = new AppCustomAction();
 			action.Context = context;

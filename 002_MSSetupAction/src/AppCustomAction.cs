@@ -15,6 +15,7 @@ namespace MSSetupAction
 	using System.IO;
 	using System.Text;
 	using System.Threading;
+	using System.Threading.Tasks;
 	using System.Web.Configuration;
 
 	[System.ComponentModel.RunInstallerAttribute(true)]
@@ -68,8 +69,12 @@ namespace MSSetupAction
 			startInfo.CreateNoWindow = true;
 			// And do not use the shell
 			startInfo.UseShellExecute = false;
-			// Run the process
-			Process.Start(startInfo);
+			// Run the process and wait for it
+			using (Process process = Process.Start(startInfo))
+			{
+				process.WaitForExit();
+				if (process.ExitCode != 0) throw new InstallException("aspnet_regiis.exe failed with exit code " + process.ExitCode);
+			}
 		}
 
 		private void RegisterSqlMaps(string targetSite, string targetVDir, string connectionString)
@@ -164,13 +169,17 @@ namespace MSSetupAction
 					? string.Format("{0} /E", args)
 					: string.Format("{0} /U {1} /P {2}",
 						args, QuoteArgument(builder.UserID), QuoteArgument(builder.Password));
-				process.StartInfo.Arguments = string.Format("{0} /i {1}", args, QuoteArgument(fileName));
+				process.StartInfo.Arguments = string.Format("{0} /b /i {1}", args, QuoteArgument(fileName));
 				process.StartInfo.UseShellExecute = false;
 				process.StartInfo.RedirectStandardOutput = true;
 				process.StartInfo.RedirectStandardError = true;
 				process.StartInfo.CreateNoWindow = true;
 				process.Start();
+				// Read both outputs, so that osql never waits on a full pipe; /b makes it exit with 1 on an error
+				Task<string> error = process.StandardError.ReadToEndAsync();
+				string output = process.StandardOutput.ReadToEnd();
 				process.WaitForExit();
+				if (process.ExitCode != 0) throw new InstallException(string.Format("{0} failed:\r\n{1}{2}", Path.GetFileName(fileName), output, error.Result));
 			}
 		}
 

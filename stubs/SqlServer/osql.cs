@@ -1,5 +1,6 @@
-// Stands in for osql.exe, SQL Server's command-line tool: osql /S server [/d database] (/E | /U user /P password) (/i file | /Q query)
-// runs the batches of the file (split on GO lines) or the query on the server through SqlClient and prints what comes back.
+// Stands in for osql.exe, SQL Server's command-line tool: osql /S server [/d database] (/E | /U user /P password) [/b] (/i file | /Q query)
+// runs the batches of the file (split on GO lines) or the query on the server through SqlClient and prints what comes back;
+// with /b it stops at the first error and exits with 1.
 using System;
 using System.Data.SqlClient;
 using System.IO;
@@ -11,6 +12,7 @@ static class Osql
 	{
 		SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
 		string text = "";
+		bool exitOnError = false;
 		for (int i = 0; i < args.Length; i++)
 		{
 			switch (args[i])
@@ -22,6 +24,7 @@ static class Osql
 				case "/P": builder.Password = args[++i]; break;
 				case "/i": text = File.ReadAllText(args[++i]); break;
 				case "/Q": text = args[++i]; break;
+				case "/b": exitOnError = true; break;
 			}
 		}
 		using (SqlConnection connection = new SqlConnection(builder.ConnectionString))
@@ -55,6 +58,7 @@ static class Osql
 				catch (SqlException e)
 				{
 					Console.WriteLine("Msg {0}, Level {1}, State {2}: {3}", e.Number, e.Class, e.State, e.Message);
+					if (exitOnError) Environment.Exit(1);
 				}
 			}
 		}

@@ -4,6 +4,7 @@ using System.Configuration.Install;
 using System.Data.SqlClient;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using MSSetupAction;
 using Xunit;
 
@@ -69,6 +70,22 @@ namespace SetupAction.Tests
 			Assert.Contains("ConfigureSettings", e.StackTrace);
 			Assert.Contains("aspnet_regiis.exe -s W3SVC/1/ROOT/Shop", Calls("W3SVC/1/ROOT/Shop"));
 			Assert.Equal(2, Sql("Shop", "SELECT COUNT(*) FROM Setting"));
+			Directory.Delete(directory, true);
+		}
+
+		[Fact]
+		public void SqlFilesOutputIsReadAndTheirErrorsStopTheInstall()
+		{
+			Sql("Failing", "CREATE TABLE aspnet_Membership (UserId int)");
+			string directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(directory);
+			File.WriteAllText(Path.Combine(directory, "a.sql"), "CREATE TABLE D (d int)\nGO\nINSERT INTO D VALUES (0),(1),(2),(3),(4),(5),(6),(7),(8),(9)\nGO\nSELECT a.d FROM D a, D b, D c, D e, D f\n");
+			File.WriteAllText(Path.Combine(directory, "b.sql"), "INSERT INTO Missing VALUES (1)\n");
+			Task install = Task.Run(() => Install("targetsite=W3SVC/1", "targetvdir=Failing", "targetdir=" + directory, "db=" + Server + "Failing"));
+			Assert.True(Task.WaitAny(new[] { install }, TimeSpan.FromSeconds(60)) == 0, "the install hangs");
+			InstallException e = Assert.IsType<InstallException>(install.Exception.InnerException);
+			Assert.StartsWith("b.sql failed:", e.Message);
+			Assert.Contains("Missing", e.Message);
 			Directory.Delete(directory, true);
 		}
 	}
