@@ -95,12 +95,13 @@ function BasicDateCompareValidatorEvaluateIsValid(v)
 	return BasicValidatorResult(v, left == null || right == null || BasicCompare(left, right, v.operator));
 }
 
-// CompareValidator: the date against controltocompare or valuetocompare (ToShortDateString); an empty one counts as DateTime.MinValue.
+// CompareValidator: the date against controltocompare (valid when that is empty) or valuetocompare (ToShortDateString); no
+// valuetocompare counts as DateTime.MinValue.
 function BasicCompareValidatorEvaluateIsValid(v)
 {
 	var left = BasicDateValue(v.controltovalidate);
-	var right = v.controltocompare ? BasicDateValue(v.controltocompare) : v.valuetocompare ? BasicShortDate(v.valuetocompare, v) : null;
-	return BasicValidatorResult(v, left == null || BasicCompare(left, right == null ? BasicMinDate : right, v.operator));
+	var right = v.controltocompare ? BasicDateValue(v.controltocompare) : v.valuetocompare ? BasicShortDate(v.valuetocompare, v) : BasicMinDate;
+	return BasicValidatorResult(v, left == null || right == null || BasicCompare(left, right, v.operator));
 }
 
 // DateRangeValidator and RangeValidator: the date within minimumvalue and maximumvalue (ToShortDateString).
@@ -111,11 +112,12 @@ function BasicDateRangeValidatorEvaluateIsValid(v)
 }
 var BasicRangeValidatorEvaluateIsValid = BasicDateRangeValidatorEvaluateIsValid;
 
-// DifferenceValidator: the days from the date to the date of controltocompare against difference; valid when both are empty.
+// DifferenceValidator: the days from the date to the date of controltocompare against difference; valid when both are empty or
+// there is no controltocompare.
 function BasicDifferenceValidatorEvaluateIsValid(v)
 {
-	var d1 = BasicDateValue(v.controltovalidate), d2 = BasicDateValue(v.controltocompare);
-	return BasicValidatorResult(v, d1 == null && d2 == null
+	var d1 = BasicDateValue(v.controltovalidate), d2 = v.controltocompare ? BasicDateValue(v.controltocompare) : null;
+	return BasicValidatorResult(v, !v.controltocompare || d1 == null && d2 == null
 		|| d1 != null && d2 != null && BasicCompare(Math.round((d2 - d1) / 864e5), Number(v.difference), v.operator));
 }
 
@@ -125,11 +127,12 @@ function BasicIsDateValidatorEvaluateIsValid(v)
 	return BasicValidatorResult(v, window[v.controltovalidate].isDate());
 }
 
-// CustomValidator: calls clientvalidationfunction(validator, args) with args.Value the formatted date, unless the picker is empty.
+// CustomValidator: calls clientvalidationfunction(validator, args) with args.Value the formatted date, unless the picker is empty;
+// with no controltovalidate, args.Value is "".
 function BasicCustomValidatorEvaluateIsValid(v)
 {
-	var args = {Value: BasicDateText(v.controltovalidate), IsValid: true};
-	if (args.Value != "" && v.clientvalidationfunction)
+	var args = {Value: v.controltovalidate ? BasicDateText(v.controltovalidate) : "", IsValid: true};
+	if ((args.Value != "" || !v.controltovalidate) && v.clientvalidationfunction)
 	{
 		window[v.clientvalidationfunction](v, args);
 	}
@@ -157,9 +160,10 @@ function BasicTimeCompareValidatorEvaluateIsValid(v)
 	return BasicValidatorResult(v, left == null || right == null || BasicCompare(left, right, v.operator));
 }
 
-// TimeDifferenceValidator: the milliseconds from the time to the time of controltocompare against difference; valid when either is empty.
+// TimeDifferenceValidator: the milliseconds from the time to the time of controltocompare against difference; valid when either is
+// empty or there is no controltocompare.
 function BasicTimeDifferenceValidatorEvaluateIsValid(v)
 {
-	var t1 = window[v.controltovalidate].getSelectedTime(), t2 = window[v.controltocompare].getSelectedTime();
+	var t1 = window[v.controltovalidate].getSelectedTime(), t2 = v.controltocompare ? window[v.controltocompare].getSelectedTime() : null;
 	return BasicValidatorResult(v, t1 == null || t2 == null || BasicCompare((t2 - t1) * 1000, Number(v.difference), v.operator));
 }

@@ -25,6 +25,7 @@
 	<form runat="server">
 		<div>Date: <bdp:BasicDatePicker ID="Start" runat="server" DisplayType="TextBoxAndButton" DateFormat="yyyy-MM-dd" SpecialDatesID="Holidays" /></div>
 		<div>Lite: <bdp:BDPLite ID="Lite" runat="server" /></div>
+		<div>Label: <bdp:BasicDatePicker ID="Shown" runat="server" DisplayType="LabelAndButton" /></div>
 		<div>MultipleTextBox: <bdp:TimePicker ID="MultipleTextBox" runat="server" DisplayType="MultipleTextBox" /></div>
 		<div>SingleTextBox: <bdp:TimePicker ID="SingleTextBox" runat="server" DisplayType="SingleTextBox" /></div>
 		<div>MultipleDropDownList: <bdp:TimePicker ID="MultipleDropDownList" runat="server" DisplayType="MultipleDropDownList" /></div>

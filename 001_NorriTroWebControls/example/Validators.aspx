@@ -4,6 +4,11 @@
 	{
 		e.IsValid = e.Value.EndsWith("2024");
 	}
+
+	void CheckBoth(object sender, ServerValidateEventArgs e)
+	{
+		e.IsValid = A.IsNull || !B.IsNull;
+	}
 </script>
 <!DOCTYPE html>
 <html>
@@ -28,6 +33,9 @@
 		<bdp:IsTimeValidator ID="IsT" runat="server" ControlToValidate="U" ErrorMessage="U is no time." />
 		<bdp:TimeCompareValidator ID="TCmp" runat="server" ControlToValidate="T" ControlToCompare="U" Operator="LessThan" ErrorMessage="T must be before U." />
 		<bdp:TimeDifferenceValidator ID="TDiff" runat="server" ControlToValidate="T" ControlToCompare="U" Difference="3600000" Operator="GreaterThanEqual" ErrorMessage="U must be at least an hour after T." />
+		<bdp:DifferenceValidator ID="DiffNo" runat="server" ControlToValidate="A" Difference="7" ErrorMessage="Nothing to compare A with." />
+		<bdp:TimeDifferenceValidator ID="TDiffNo" runat="server" ControlToValidate="T" Difference="3600000" ErrorMessage="Nothing to compare T with." />
+		<bdp:CustomValidator ID="CustNo" runat="server" OnServerValidate="CheckBoth" ErrorMessage="B is required when A is given." />
 		<asp:Button ID="Submit" runat="server" Text="Submit" />
 	</form>
 </body>

@@ -52,8 +52,9 @@ namespace NorriTro.WebControls
 			if(this.EnableClientScript)
 			{
 				BDPControl BDP = NamingContainer.FindControl(this.ControlToValidate) as BDPControl;
-                BDP.ClientScript.RegisterClientScriptInclude("NorriTro.WebControls.Scripts.validation.js");
-				BDP.ClientScript.RenderScripts();
+				ClientScriptManager script = (BDP == null) ? this.ClientScript : BDP.ClientScript;
+                script.RegisterClientScriptInclude("NorriTro.WebControls.Scripts.validation.js");
+				script.RenderScripts();
 			}
 		}
 

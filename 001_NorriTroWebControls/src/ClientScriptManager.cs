@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.Reflection;
+using System.Web;
 using System.Web.UI;
 
 namespace NorriTro.WebControls
@@ -113,7 +114,7 @@ namespace NorriTro.WebControls
 		/// </summary>
 		internal static string Quote(string text)
 		{
-			return "\"" + text.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+			return "\"" + HttpUtility.JavaScriptStringEncode(text) + "\"";
 		}
 
 		/// <summary>

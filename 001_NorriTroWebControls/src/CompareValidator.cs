@@ -199,6 +199,8 @@ namespace NorriTro.WebControls
 			if (ControlToCompare.Length > 0)
 			{
 				DateControlBase comparedControl = (DateControlBase) Parent.FindControl(ControlToCompare);
+				if (comparedControl.IsNull)
+					return true;
 
 				rightText = comparedControl.SelectedDate.ToShortDateString();
 			}

@@ -115,10 +115,10 @@ namespace NorriTro.WebControls
 		protected override bool EvaluateIsValid()
 		{			
 			BasicDatePicker c = (BasicDatePicker) Parent.FindControl(ControlToValidate);
-			if(c.IsNull)
+			if(c != null && c.IsNull)
 				return true;
 
-			string controlValue = c.SelectedDate.ToShortDateString();
+			string controlValue = (c == null) ? String.Empty : c.SelectedDate.ToShortDateString();
 
 			ServerValidateEventArgs serverArgs = new ServerValidateEventArgs(controlValue, true);
 			return OnServerValidate(serverArgs);

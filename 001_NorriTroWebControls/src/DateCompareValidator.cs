@@ -130,7 +130,7 @@ namespace NorriTro.WebControls
 				// If we are comparing against another control and not a set value
 				if (ControlToCompare.Length > 0)
 				{
-					RegisterExpandoAttribute(this, ClientID, "controltocomparetype", renderingControl.GetType().ToString(), false);
+					RegisterExpandoAttribute(this, ClientID, "controltocomparetype", NamingContainer.FindControl(ControlToCompare).GetType().ToString(), false);
 					RegisterExpandoAttribute(this, ClientID, "controltocompare", this.GetControlRenderID(ControlToCompare), false);
 					RegisterExpandoAttribute(this, ClientID, "controlhookup", this.GetControlRenderID(ControlToCompare), false);
 				}

@@ -171,6 +171,9 @@ namespace NorriTro.WebControls
 			DateControlBase c = (DateControlBase) Parent.FindControl(ControlToValidate);
 			DateControlBase comparedControl = (DateControlBase) Parent.FindControl(ControlToCompare);
 
+			if(comparedControl == null)
+				return true;
+
 			if(c.IsNull && comparedControl.IsNull)
 				return true;
 

@@ -57,8 +57,8 @@ namespace NorriTro.WebControls
 			string pmDesignator = DateTimeFormatInfo.CurrentInfo.PMDesignator;
 			bool longFormat = token.Length > 1;
 
-			string amValue = longFormat ? amDesignator : amDesignator.Substring(0, 1);
-			string pmValue = longFormat ? pmDesignator : pmDesignator.Substring(0, 1);
+			string amValue = longFormat ? amDesignator : amDesignator.Substring(0, Math.Min(1, amDesignator.Length));
+			string pmValue = longFormat ? pmDesignator : pmDesignator.Substring(0, Math.Min(1, pmDesignator.Length));
 			
 			control.Items.Add(amValue);
 			control.Items.Add(pmValue);

@@ -214,7 +214,7 @@ namespace NorriTro.WebControls
 							hour += 12;
 						}
 					}
-					if( hour > 23 || minute > 59 || second > 59)
+					if( hour < 0 || hour > 23 || minute < 0 || minute > 59 || second < 0 || second > 59)
 					{
 						newFromValue = new TimeSpan(TimeSpan.MinValue.Ticks);
 						validPostedTime = false;

@@ -68,7 +68,7 @@ namespace NorriTro.WebControls
             {
                 while (minTime < maxTime)
                 {
-                    Input.Items.Add(minTime.ToString(BaseControl.ExpandedTimeFormat));
+                    Input.Items.Add(minTime.ToString(BaseControl.ExpandedTimeFormat, BaseControl.FormatInfo));
 
                     // add a bit for each interval.
                     minTime = minTime.AddHours(hourIncrement)
@@ -102,7 +102,7 @@ namespace NorriTro.WebControls
 				else
 				{
 					DateTime selectedTime = new DateTime(BaseControl.SelectedTime.Ticks);
-					string selectedTimeString = selectedTime.ToString(BaseControl.ExpandedTimeFormat);
+					string selectedTimeString = selectedTime.ToString(BaseControl.ExpandedTimeFormat, BaseControl.FormatInfo);
 					Helpers.SetDropDownListsSelectedValue(Input, selectedTimeString);
 
 				}	

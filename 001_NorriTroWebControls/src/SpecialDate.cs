@@ -71,7 +71,7 @@ namespace NorriTro.WebControls
         /// <summary>
         /// Gets or sets the text value.
         /// </summary>
-        [DefaultValue("Gets or sets the text value.")]
+        [DefaultValue("")]
         [Description("Gets or sets the text value.")]
         public string Text
         {
@@ -109,7 +109,7 @@ namespace NorriTro.WebControls
         /// Gets or sets the value. Can be used to pass an Id of the SpecialDate object.
         /// </summary>
         [Description("Gets or sets the value. Can be used to pass an Id of the SpecialDate object.")]
-        [DefaultValue("Gets or sets the value. Can be used to pass an Id of the SpecialDate object.")]
+        [DefaultValue("")]
         public string Value
         {
             get
@@ -147,7 +147,7 @@ namespace NorriTro.WebControls
 		/// Gets or sets the client special date click function that will be fired when user selects this SpecialDate.
 		/// </summary>
 		[Description("Gets or sets the client special date click function that will be fired when user selects this SpecialDate.")]
-        [DefaultValue("Gets or sets the client special date click function that will be fired when user selects this SpecialDate.")]
+        [DefaultValue("")]
 		public string ClientSpecialDateClickFunction
 		{
 			get

@@ -71,7 +71,14 @@ namespace NorriTro.WebControls
         }
 
         [Description("Removes the SpecialDate object from the SpecialDateCollection.")]
-        public void Remove(SpecialDate item) { List.Remove(item); }
+        public void Remove(SpecialDate item)
+        {
+            List.Remove(item);
+            if (isTrackingViewState)
+            {
+                saveAll = true;
+            }
+        }
 
         [Description("Determines if the SpecialDate object is contained in the SpecialDateCollection.")]
         public bool Contains(SpecialDate item) { return List.Contains(item); }
@@ -94,7 +101,7 @@ namespace NorriTro.WebControls
         public int IndexOf(SpecialDate item) { return List.IndexOf(item); }
 
         [Description("Copys the collection to another collection.")]
-        public void CopyTo(string[] array, int index) { List.CopyTo(array, index); }
+        public void CopyTo(SpecialDate[] array, int index) { List.CopyTo(array, index); }
 
         /// <summary>
         /// Tells the collection and its items to track view state changes
@@ -162,6 +169,7 @@ namespace NorriTro.WebControls
             {//loading all
                 ArrayList itemState = (ArrayList)state;
                 saveAll = true;
+                List.Clear();
                 for (int i = 0; i < itemState.Count; i++)
                 {
                     LoadObjectFromViewState((Pair)itemState[i]);

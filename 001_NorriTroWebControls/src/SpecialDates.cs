@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.Text;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Collections.Generic;
@@ -133,10 +134,10 @@ namespace NorriTro.WebControls
                             sd.Date.Year.ToString(),
                             Convert.ToString(sd.Date.Month - 1), // 0 based!!
                             sd.Date.Day.ToString(),                        
-                            sd.Text,
-                            sd.Value,
+                            HttpUtility.JavaScriptStringEncode(sd.Text),
+                            HttpUtility.JavaScriptStringEncode(sd.Value),
                             sd.Selectable.ToString(CultureInfo.InvariantCulture).ToLower(CultureInfo.InvariantCulture),
-                            sd.ClientSpecialDateClickFunction);
+                            HttpUtility.JavaScriptStringEncode(sd.ClientSpecialDateClickFunction));
 					    sb.Append(ja);
                     }
 

@@ -98,7 +98,7 @@ namespace NorriTro.WebControls {
 			RegisterExpandoAttribute(this, ClientID, "evaluationfunction", "BasicTimeDifferenceValidatorEvaluateIsValid", false);
 
 			if(ControlToCompare.Length > 0) {
-				RegisterExpandoAttribute(this, ClientID, "controltocomparetype", bdc.GetType().ToString(), false);
+				RegisterExpandoAttribute(this, ClientID, "controltocomparetype", NamingContainer.FindControl(ControlToCompare).GetType().ToString(), false);
 				RegisterExpandoAttribute(this, ClientID, "controltocompare", GetControlRenderID(ControlToCompare), false);
 				RegisterExpandoAttribute(this, ClientID, "controlhookup", GetControlRenderID(ControlToCompare), false);
 			}
@@ -123,7 +123,7 @@ namespace NorriTro.WebControls {
 			TimePicker tp1 = (TimePicker)Parent.FindControl(ControlToValidate);
             TimePicker tp2 = (TimePicker)Parent.FindControl(ControlToCompare);
 			
-			if(tp1.IsNull || tp2.IsNull)
+			if(tp1.IsNull || tp2 == null || tp2.IsNull)
 				return true;
 
 			TimeSpan value1 = tp1.SelectedTime;

@@ -135,8 +135,8 @@ namespace NorriTro.WebControls {
 			}
 			content = content.Replace("\t", "");
 			content = content.Replace("\r", "");
+			content = Regex.Replace(content, @"(""(\\.|[^""\\\n])*""|'(\\.|[^'\\\n])*')|(/\*([^*]|[\r\n]|(\*+([^*/]|[\r\n])))*\*+/)|(//.*)", new MatchEvaluator(CommentMatch));
 			content = content.Replace("\n", "");
-			content = Regex.Replace(content, @"(/\*([^*]|[\r\n]|(\*+([^*/]|[\r\n])))*\*+/)|(//.*)", new MatchEvaluator(CommentMatch));
 			return content;
 		}
 
@@ -146,7 +146,8 @@ namespace NorriTro.WebControls {
 		/// <param name="m">The Match object.</param>
 		/// <returns>Wheter to replace with empty string or not.</returns>
 		private static string CommentMatch(Match m) {
-			return (m.Index == 0) ? m.ToString() + "\n" : "";
+			if (m.Groups[1].Success) return m.ToString(); // a string literal stays as it is
+			return (m.Index == 0 && m.ToString().StartsWith("/*")) ? m.ToString() + "\n" : "";
 		}
 
 		#endregion
@@ -182,7 +183,7 @@ namespace NorriTro.WebControls {
 				defaultStyle.CssClass += " " + style.CssClass;
 				defaultStyle.MergeWith(style);
 			}
-			defaultStyle.CssClass = defaultStyle.CssClass.Trim().Replace("  ", " ");
+			defaultStyle.CssClass = Regex.Replace(defaultStyle.CssClass.Trim(), " {2,}", " ");
 			
 			JavaScriptStyle jsStyle = new JavaScriptStyle(page, defaultStyle, webControl);
 			string script = jsVarName + ":\"" + jsStyle.Style + "\",";

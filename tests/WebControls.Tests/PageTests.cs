@@ -61,11 +61,12 @@ namespace WebControls.Tests
 		[Fact]
 		public void PostBack_TextThatIsNoDateOrTime_IsFalse()
 		{
-			string page = PostBack("Start$TextBox", "2025-13-45", "SingleTextBox$Time", "25:61 PM", "MultipleTextBox$Hour", "25");
+			string page = PostBack("Start$TextBox", "2025-13-45", "SingleTextBox$Time", "25:61 PM", "MultipleTextBox$Hour", "25", "Shown$Value", "R&D day");
 
 			Assert.Matches("Start [^;]* IsDate=False", page);
 			Assert.Matches("SingleTextBox [^;]* IsTime=False", page);
 			Assert.Matches("MultipleTextBox [^;]* IsTime=False", page);
+			Assert.Contains("<span id=\"Shown_Label\">R&amp;D day</span>", page);
 		}
 
 		[Fact]

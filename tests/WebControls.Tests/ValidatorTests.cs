@@ -23,6 +23,7 @@ namespace WebControls.Tests
 		[InlineData("7/5/2025", "7/1/2025", "1:00 PM", "11:30 AM", "Cmp,OCmp,Cust,TCmp,TDiff")]
 		[InlineData("3/1/2024", "3/20/2024", "9:00 AM", "11:30 AM", "CmpC,Rng,ORng,Diff,Re")]
 		[InlineData("", "no date", "1:00 PM", "25:00 PM", "Req,IsD,OReq,IsT")]
+		[InlineData("7/5/2025", "", "1:00 PM", "11:30 AM", "Diff,Cust,TCmp,TDiff,CustNo")]
 		public void PostBack_ShowsTheMessagesOfInvalidValidators(string a, string b, string t, string u, string failed)
 		{
 			Dictionary<string, string> form = Regex.Matches(host.Get("Validators.aspx"), "<input type=\"hidden\" name=\"(\\w+)\" id=\"\\w+\" value=\"([^\"]*)\"")
@@ -46,7 +47,7 @@ namespace WebControls.Tests
 				.Select(m => host.Get(WebUtility.HtmlDecode(m.Groups[1].Value))).Single(s => s.Contains("function BasicValidatorResult"));
 			MatchCollection names = Regex.Matches(page, "evaluationfunction(?:=| = )\"(\\w+)\"");
 
-			Assert.Equal(14, names.Count);
+			Assert.Equal(17, names.Count);
 			foreach (Match name in names)
 				Assert.Matches("(function|var) " + name.Groups[1].Value + "\\b", script);
 		}

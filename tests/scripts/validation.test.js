@@ -24,7 +24,10 @@ const validators = {
 	Re: ["evaluationfunction='BasicRegularExpressionValidatorEvaluateIsValid' validationexpression='\\d+/\\d+/2025'", ""],
 	IsT: ["", "evaluationfunction:'BasicIsTimeValidatorEvaluateIsValid', controltovalidate:'U'"],
 	TCmp: ["", "evaluationfunction:'BasicTimeCompareValidatorEvaluateIsValid', controltovalidate:'T', controltocompare:'U', operator:'LessThan'"],
-	TDiff: ["", "evaluationfunction:'BasicTimeDifferenceValidatorEvaluateIsValid', controltovalidate:'T', controltocompare:'U', difference:'3600000', operator:'GreaterThanEqual'"]
+	TDiff: ["", "evaluationfunction:'BasicTimeDifferenceValidatorEvaluateIsValid', controltovalidate:'T', controltocompare:'U', difference:'3600000', operator:'GreaterThanEqual'"],
+	DiffNo: ["evaluationfunction='BasicDifferenceValidatorEvaluateIsValid' difference='7'", ""],
+	TDiffNo: ["", "evaluationfunction:'BasicTimeDifferenceValidatorEvaluateIsValid', controltovalidate:'T', difference:'3600000'"],
+	CustNo: ["evaluationfunction='BasicCustomValidatorEvaluateIsValid' clientvalidationfunction='both'", "controltovalidate:undefined"]
 };
 
 function page()
@@ -38,7 +41,8 @@ function page()
 	const w = new JSDOM("<form>" + body + "</form>", { runScripts: "outside-only" }).window;
 	w.eval("function ValidatorOnLoad() { for (var i = 0; i < Page_Validators.length; i++) Page_Validators[i].evaluationfunction = window[Page_Validators[i].evaluationfunction]; }" +
 		"function ValidatorSucceeded(v) { v.style.visibility = 'hidden'; } function ValidatorFailed(v) { v.style.visibility = 'visible'; }" +
-		"function check(v, args) { args.IsValid = /2024$/.test(args.Value); }");
+		"function check(v, args) { args.IsValid = /2024$/.test(args.Value); }" +
+		"function both(v, args) { args.IsValid = !A.getSelectedDate() || !!B.getSelectedDate(); }");
 	for (const f of ["elroria.js", "validation.js"])
 	{
 		w.eval(fs.readFileSync(__dirname + "/../../001_NorriTroWebControls/Scripts/" + f, "utf8"));
@@ -67,11 +71,11 @@ test("each evaluation function gives the answer of its validator on the server (
 	assert.strictEqual(failed(w, "", "no date", "1:00 PM", "25:00 PM"), "Req,IsD,OReq,IsT");
 });
 
-test("CompareValidator compares with DateTime.MinValue when nothing to compare; TimeCompareValidator reads a constant", () =>
+test("CompareValidator passes an empty control to compare; no control to compare or validate; TimeCompareValidator reads a constant", () =>
 {
 	const w = page();
 	Object.assign(w.document.getElementById("TCmp"), {controltocompare: "", valuetocompare: "12:00:00"});
-	assert.strictEqual(failed(w, "7/5/2025", "", "1:00 PM", "11:30 AM"), "OCmp,Diff,Cust,TCmp,TDiff");
-	w.document.getElementById("OCmp").operator = "GreaterThan";
-	assert.strictEqual(failed(w, "7/5/2025", "", "11:00 AM", "11:30 AM"), "Diff,Cust,TDiff");
+	assert.strictEqual(failed(w, "7/5/2025", "", "1:00 PM", "11:30 AM"), "Diff,Cust,TCmp,TDiff,CustNo");
+	Object.assign(w.document.getElementById("OCmp"), {controltocompare: "", operator: "GreaterThan"});
+	assert.strictEqual(failed(w, "7/5/2025", "", "11:00 AM", "11:30 AM"), "Diff,Cust,TDiff,CustNo");
 });
