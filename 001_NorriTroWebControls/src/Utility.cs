@@ -147,7 +147,7 @@ namespace NorriTro.WebControls {
 		/// <returns>Wheter to replace with empty string or not.</returns>
 		private static string CommentMatch(Match m) {
 			if (m.Groups[1].Success) return m.ToString(); // a string literal stays as it is
-			return (m.Index == 0 && m.ToString().StartsWith("/*")) ? m.ToString() + "\n" : "";
+			return (m.Index == 0 && m.ToString().StartsWith("/*")) ? m.ToString() : "";
 		}
 
 		#endregion
