@@ -44,7 +44,7 @@ namespace NorriTro.WebControls
 		{
 			// If time specified (regular d/c), use it, else, start at midnight.
 			DateTime minTime = DateTime.MinValue + (
-                BaseControl.MinimumTime == TimeSpan.MinValue ? new TimeSpan(0, 0, 0)
+                BaseControl.MinimumTime == TimeSpan.MinValue ? TimeSpan.Zero
                 : BaseControl.MinimumTime);
 			DateTime maxTime = DateTime.MinValue + (
                 BaseControl.MaximumTime == TimeSpan.MaxValue ? new TimeSpan(24, 0, 0) : BaseControl.MaximumTime);
@@ -122,9 +122,9 @@ namespace NorriTro.WebControls
 		public override bool LoadPostData(NameValueCollection postCollection)
 		{
 			
-			string postedPt = postCollection[Input.UniqueID];
+			string postedText = postCollection[Input.UniqueID];
 
-			return ParsePostData(postedPt);
+			return ParsePostData(postedText);
 
 		}
 		#endregion

@@ -141,20 +141,20 @@ namespace NorriTro.WebControls
             else //only save dirty items
             {
                 ArrayList indexes = new ArrayList();
-                ArrayList isDirty = new ArrayList();
+                ArrayList itemStates = new ArrayList();
                 for (int i = 0; i < Count; i++)
                 {
                     SpecialDate item = (SpecialDate)List[i];
                     object itemState = ((IStateManager)item).SaveViewState();
                     if (itemState != null)
                     {
-                        isDirty.Add(itemState);
+                        itemStates.Add(itemState);
                         indexes.Add(i);
                     }
                 }
 
                 if (indexes.Count > 0)
-                    return new Pair(indexes, isDirty);
+                    return new Pair(indexes, itemStates);
                 else
                     return null;
             }
@@ -179,15 +179,15 @@ namespace NorriTro.WebControls
             {
                 Pair indexesAndState = (Pair)state;
                 ArrayList indexes = (ArrayList)indexesAndState.First;
-                ArrayList isDirty = (ArrayList)indexesAndState.Second;
+                ArrayList itemStates = (ArrayList)indexesAndState.Second;
                 
                 for (int i = 0; i < indexes.Count; i++)
                 {
                     int index = (int)indexes[i];
                     if (index < this.Count)
-                        ((IStateManager)this.List[index]).LoadViewState(isDirty[i]);
+                        ((IStateManager)this.List[index]).LoadViewState(itemStates[i]);
                     else
-                        LoadObjectFromViewState((Pair)isDirty[i]);
+                        LoadObjectFromViewState((Pair)itemStates[i]);
                 }
             }
         }

@@ -114,7 +114,7 @@ namespace NorriTro.WebControls
 				    for (int i=0; i<Dates.Count; i++)
 				    {
 
-					    SpecialDate sd = (SpecialDate)Dates[i];
+					    SpecialDate sd = Dates[i];
 
 					    if (i != 0) { sb.Append(", "); }
 

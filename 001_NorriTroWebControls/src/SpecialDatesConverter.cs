@@ -51,7 +51,7 @@ namespace NorriTro.WebControls
 				{
 					SpecialDates control = (SpecialDates)component;
 					if (control.ID != null && control.ID.Length > 0)
-						controlIDs.Add((string)string.Copy((string)control.ID));
+						controlIDs.Add(string.Copy(control.ID));
 				}
 			}
 			// sort the values

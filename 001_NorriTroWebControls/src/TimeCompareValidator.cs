@@ -48,7 +48,7 @@ namespace NorriTro.WebControls {
 				return ValidationCompareOperator.Equal;
 			}
 			set {
-				if ((int)value < (int)ValidationCompareOperator.Equal || (int)value > (int)ValidationCompareOperator.DataTypeCheck)
+				if (value < ValidationCompareOperator.Equal || value > ValidationCompareOperator.DataTypeCheck)
 					throw new ArgumentOutOfRangeException("value");
 
 				ViewState["TimeCompareOperator"] = value;

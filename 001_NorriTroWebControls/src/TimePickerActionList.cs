@@ -9,14 +9,14 @@ namespace NorriTro.WebControls
 
 	class TimePickerActionList : DesignerActionList
 	{	
-		TimePicker bdp;
+		TimePicker timePicker;
 		
 		DesignerActionUIService designerActionUISvc = null;
 
 		public TimePickerActionList(IComponent component)
 			: base(component)
 		{
-			bdp = component as TimePicker;
+			timePicker = component as TimePicker;
 			designerActionUISvc =
 				GetService(typeof(DesignerActionUIService)) as
 					DesignerActionUIService;
@@ -25,7 +25,7 @@ namespace NorriTro.WebControls
 		private PropertyDescriptor GetPropertyByName(String name)
 		{
 			PropertyDescriptor prop =
-				TypeDescriptor.GetProperties(bdp)[name];
+				TypeDescriptor.GetProperties(timePicker)[name];
 
 			if (prop == null)
 			{
@@ -36,20 +36,20 @@ namespace NorriTro.WebControls
 
 		public String ID
 		{
-			get { return bdp.ID; }
-			set { GetPropertyByName("ID").SetValue(bdp, value); }
+			get { return timePicker.ID; }
+			set { GetPropertyByName("ID").SetValue(timePicker, value); }
 		}
 
 		public String TimeFormat
 		{
-			get { return bdp.TimeFormat; }
-			set { GetPropertyByName("TimeFormat").SetValue(bdp, value); }
+			get { return timePicker.TimeFormat; }
+			set { GetPropertyByName("TimeFormat").SetValue(timePicker, value); }
 		}
 
 		public TimePickerDisplayType DisplayType
 		{
-			get { return bdp.DisplayType; }
-			set { GetPropertyByName("DisplayType").SetValue(bdp, value); }
+			get { return timePicker.DisplayType; }
+			set { GetPropertyByName("DisplayType").SetValue(timePicker, value); }
 		}
 
 		// Support stuff

@@ -21,11 +21,11 @@ namespace NorriTro.WebControls
         {
             if (context != null && context.Container != null)
             {
-                object[] objArr1 = GetControls(context.Container); 
+                object[] controlIDs = GetControls(context.Container); 
 
-                if (objArr1 != null)
+                if (controlIDs != null)
                 {
-                    return new StandardValuesCollection(objArr1);
+                    return new StandardValuesCollection(controlIDs);
                 }
             }
             return null;
@@ -34,22 +34,22 @@ namespace NorriTro.WebControls
         private object[] GetControls(IContainer container)
         {
             ComponentCollection components = container.Components;
-            ArrayList list1 = new ArrayList();
-            foreach (IComponent component1 in components)
+            ArrayList controlIDs = new ArrayList();
+            foreach (IComponent component in components)
             {
-                if ((component1 is TimePicker))
+                if (component is TimePicker)
                 {
-                    TimePicker picker1 = (TimePicker)component1;
+                    TimePicker picker = (TimePicker)component;
                  
-                    if ((picker1.ID != null) && (picker1.ID.Length > 0))
+                    if ((picker.ID != null) && (picker.ID.Length > 0))
                     {
-                        list1.Add(string.Copy(picker1.ID));
+                        controlIDs.Add(string.Copy(picker.ID));
                     }
                 }
             }
-            list1.Sort(Comparer.Default);
+            controlIDs.Sort(Comparer.Default);
 
-            return list1.ToArray();
+            return controlIDs.ToArray();
         }
 
         public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)

@@ -214,11 +214,11 @@ namespace NorriTro.WebControls {
 		/// <param name="token">The caller token, decides the style of the DropDownList(cycle or not).</param>
 		public static void BindDesignatorInput(DropDownList control, string token) {
 			control.Items.Clear();
-			string AM = System.Globalization.DateTimeFormatInfo.CurrentInfo.AMDesignator;
-			string PM = System.Globalization.DateTimeFormatInfo.CurrentInfo.PMDesignator;
-			bool TT = token.Length > 1;
-			string am = (TT || AM.Length == 0) ? AM : AM.Substring(0, 1);
-			string pm = (TT || PM.Length == 0) ? PM : PM.Substring(0, 1); 
+			string amDesignator = System.Globalization.DateTimeFormatInfo.CurrentInfo.AMDesignator;
+			string pmDesignator = System.Globalization.DateTimeFormatInfo.CurrentInfo.PMDesignator;
+			bool fullDesignator = token.Length > 1;
+			string am = (fullDesignator || amDesignator.Length == 0) ? amDesignator : amDesignator.Substring(0, 1);
+			string pm = (fullDesignator || pmDesignator.Length == 0) ? pmDesignator : pmDesignator.Substring(0, 1); 
 			control.Items.Add(am);
 			control.Items.Add(pm);
 		}
