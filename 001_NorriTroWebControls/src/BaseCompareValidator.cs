@@ -55,16 +55,16 @@ namespace NorriTro.WebControls
 					{
 						BDPControl valControl = NamingContainer.FindControl(ControlToValidate) as BDPControl;
 						object msAJAXScriptManager = valControl.ClientScript.MicrosoftAJAXScriptManager;
-						Type t = null;
+						Type scriptManagerType = null;
 						
 						if (msAJAXScriptManager != null) 
 						{							
-							t = msAJAXScriptManager.GetType();
+							scriptManagerType = msAJAXScriptManager.GetType();
 							if (msAJAXScriptManager.GetType().ToString().IndexOf("ToolkitScriptManager") > -1)
-								t = msAJAXScriptManager.GetType().BaseType;
+								scriptManagerType = msAJAXScriptManager.GetType().BaseType;
 						}
 							
-						t.InvokeMember(
+						scriptManagerType.InvokeMember(
 							"RegisterExpandoAttribute",
 							System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static,
 							null,

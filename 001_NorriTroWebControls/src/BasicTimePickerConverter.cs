@@ -31,7 +31,7 @@ namespace NorriTro.WebControls
 				{
 					TimePicker control = (TimePicker) component;
 					if (control.ID != null && control.ID.Length > 0)
-						controlIDs.Add((string)string.Copy((string)control.ID));
+						controlIDs.Add(string.Copy(control.ID));
 				}
 			}
 			// sort the values

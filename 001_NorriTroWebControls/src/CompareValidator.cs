@@ -93,7 +93,7 @@ namespace NorriTro.WebControls
 			}
 			set
 			{
-				ViewState["DateToCompare"] = (DateTime)value;
+				ViewState["DateToCompare"] = value;
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace NorriTro.WebControls
 				if (Operator != ValidationCompareOperator.Equal)
 				{
 					writer.AddAttribute("operator",
-						(string)PropertyConverter.EnumToString
+						PropertyConverter.EnumToString
 						(typeof(ValidationCompareOperator), Operator)
 						);
 				}

@@ -155,9 +155,9 @@ namespace NorriTro.WebControls
                     return true;               
 
 				// Calculate 1st operand, a date
-                DateTime val1 = ctrlToValidate.SelectedDate;
+                DateTime validatedDate = ctrlToValidate.SelectedDate;
 
-				DateTime val2;
+				DateTime comparedDate;
 				if (ControlToCompare.Length > 0)
 				{
 					// Find control to compare to.
@@ -167,14 +167,14 @@ namespace NorriTro.WebControls
                         return true;  
 					
 					// 2nd operand is a date
-                    val2 = ctrlToCompare.SelectedDate;
+                    comparedDate = ctrlToCompare.SelectedDate;
 				}
 				else
 				{
-					val2 = (DateTime)DateToCompare;
+					comparedDate = DateToCompare;
 				}
 
-				return BasicDatePickerCompare(val1, val2, Operator);
+				return BasicDatePickerCompare(validatedDate, comparedDate, Operator);
 			}
 
 			protected bool BasicDatePickerCompare(DateTime dateOne, DateTime dateTwo, ValidationCompareOperator op)

@@ -53,9 +53,9 @@ namespace NorriTro.WebControls
 
         protected override bool EvaluateIsValid()
 		{
-			DateControlBase Control = (DateControlBase)NamingContainer.FindControl(this.ControlToValidate);
+			DateControlBase dateControl = (DateControlBase)NamingContainer.FindControl(this.ControlToValidate);
 
-			if( Control == null || Control.IsNull)
+			if( dateControl == null || dateControl.IsNull)
 			{
 				return false;
 			}

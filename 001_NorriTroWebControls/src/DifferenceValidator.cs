@@ -152,7 +152,7 @@ namespace NorriTro.WebControls
 				if (Operator != ValidationCompareOperator.Equal)
 				{
 					writer.AddAttribute("operator", 
-						(string) PropertyConverter.EnumToString
+						PropertyConverter.EnumToString
 						(typeof(ValidationCompareOperator), Operator)
 						);
 				}
@@ -180,13 +180,13 @@ namespace NorriTro.WebControls
 			if(c.IsNull || comparedControl.IsNull)
 				return false;
 
-			DateTime leftText = c.SelectedDate;
+			DateTime validatedDate = c.SelectedDate;
 
-			int rightTextInt = System.Convert.ToInt32(comparedControl.SelectedDate.Subtract(leftText).TotalDays, CultureInfo.InvariantCulture);
+			int dayDifference = System.Convert.ToInt32(comparedControl.SelectedDate.Subtract(validatedDate).TotalDays, CultureInfo.InvariantCulture);
 
-			string rightText = rightTextInt.ToString(CultureInfo.InvariantCulture);
+			string dayDifferenceText = dayDifference.ToString(CultureInfo.InvariantCulture);
 
-			return Compare(rightText, Difference.ToString(CultureInfo.InvariantCulture), Operator, Type);
+			return Compare(dayDifferenceText, Difference.ToString(CultureInfo.InvariantCulture), Operator, Type);
 		}
 		#endregion
 

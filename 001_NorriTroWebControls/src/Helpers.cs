@@ -132,9 +132,9 @@ namespace NorriTro.WebControls
 		#endregion
 
 		#region Helper Properties
-		internal static string BuildCultureVariableName(string culutreName)
+		internal static string BuildCultureVariableName(string cultureName)
 		{
-			return "BDPCulture_" + culutreName.Replace("-", "_");
+			return "BDPCulture_" + cultureName.Replace("-", "_");
 		}
 		#endregion
 

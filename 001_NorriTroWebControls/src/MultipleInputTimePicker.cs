@@ -180,8 +180,8 @@ namespace NorriTro.WebControls
 
 		public bool ParsePostData( string postedHourText, string postedMinuteText, string postedSecondText, string postedDesignatorText)
 		{
-			TimeSpan currentFromValue = BaseControl.SelectedTime;
-			TimeSpan newFromValue;
+			TimeSpan oldTime = BaseControl.SelectedTime;
+			TimeSpan newTime;
 			bool validPostedTime = true;
 
 			if( !BaseControl.Enabled)
@@ -192,7 +192,7 @@ namespace NorriTro.WebControls
 				&& postedMinuteText == this.MinuteNullText
 				&& postedSecondText == this.SecondNullText)
 			{
-				newFromValue = new TimeSpan(TimeSpan.MinValue.Ticks);
+				newTime = TimeSpan.MinValue;
 			}
 			else
 			{
@@ -216,25 +216,25 @@ namespace NorriTro.WebControls
 					}
 					if( hour < 0 || hour > 23 || minute < 0 || minute > 59 || second < 0 || second > 59)
 					{
-						newFromValue = new TimeSpan(TimeSpan.MinValue.Ticks);
+						newTime = TimeSpan.MinValue;
 						validPostedTime = false;
 					}
 					else
 					{
-						newFromValue = new TimeSpan( hour, minute, second );
+						newTime = new TimeSpan( hour, minute, second );
 					}
 				}
 				else // invalid time
 				{
-					newFromValue = new TimeSpan(TimeSpan.MinValue.Ticks);
+					newTime = TimeSpan.MinValue;
 				}
 			}
 
 			// Set SelectedTime
-			BaseControl.SelectedTime = newFromValue;
+			BaseControl.SelectedTime = newTime;
             BaseControl.SetIsTime( validPostedTime);
 			// Does current Selected time equal new value?
-			if( newFromValue != currentFromValue )
+			if( newTime != oldTime )
 			{
 				return true;
 			}

@@ -22,24 +22,24 @@ namespace NorriTro.WebControls
 		{
 			get
 			{
-				string argumentCatalog = string.Empty;
+				string args = string.Empty;
 				if( HasHourInput)
 				{
-					argumentCatalog += "hourInput:\"" + this.HourInput.ClientID + "\",";
+					args += "hourInput:\"" + this.HourInput.ClientID + "\",";
 				}
 				if( HasMinuteInput)
 				{
-					argumentCatalog += "minuteInput:\"" + this.MinuteInput.ClientID + "\",";
+					args += "minuteInput:\"" + this.MinuteInput.ClientID + "\",";
 				}
 				if( HasSecondInput)
 				{
-					argumentCatalog += "secondInput:\"" + this.SecondInput.ClientID + "\",";
+					args += "secondInput:\"" + this.SecondInput.ClientID + "\",";
 				}
 				if( HasDesignatorInput)
 				{
-					argumentCatalog += "designatorInput:\"" + this.DesignatorInput.ClientID + "\",";
+					args += "designatorInput:\"" + this.DesignatorInput.ClientID + "\",";
 				}
-				return argumentCatalog;
+				return args;
 			}
 		}
 
@@ -163,16 +163,16 @@ namespace NorriTro.WebControls
 				}
 				else
 				{
-					DateTime fromTimeAsDateTime = new DateTime( BaseControl.SelectedTime.Ticks);
+					DateTime selectedTime = new DateTime( BaseControl.SelectedTime.Ticks);
 
 					if( HasHourInput)
-						HourInput.Text = fromTimeAsDateTime.ToString( HourToken.Length == 1 ? "%" + HourToken : HourToken);
+						HourInput.Text = selectedTime.ToString( HourToken.Length == 1 ? "%" + HourToken : HourToken);
 					if( HasMinuteInput)
-						MinuteInput.Text = fromTimeAsDateTime.ToString( MinuteToken.Length == 1 ? "%" + MinuteToken : MinuteToken);
+						MinuteInput.Text = selectedTime.ToString( MinuteToken.Length == 1 ? "%" + MinuteToken : MinuteToken);
 					if( HasSecondInput)
-						SecondInput.Text = fromTimeAsDateTime.ToString( SecondToken.Length == 1 ? "%" + SecondToken : SecondToken);
+						SecondInput.Text = selectedTime.ToString( SecondToken.Length == 1 ? "%" + SecondToken : SecondToken);
 					if (HasDesignatorInput)
-						Helpers.SetDropDownListsSelectedValue(DesignatorInput, fromTimeAsDateTime.ToString( DesignatorToken.Length == 1 ? "%" + DesignatorToken : DesignatorToken));
+						Helpers.SetDropDownListsSelectedValue(DesignatorInput, selectedTime.ToString( DesignatorToken.Length == 1 ? "%" + DesignatorToken : DesignatorToken));
 				}
 			}
 			else // invalid time
