@@ -59,10 +59,10 @@ namespace MSSetupAction
 		private void RegisterScriptMaps(string targetSite, string targetVDir)
 		{
 			// Form the path to the .NET framework 2.0
-			string path2 = System.Environment.GetEnvironmentVariable("SystemRoot");
+			string systemRoot = System.Environment.GetEnvironmentVariable("SystemRoot");
 			// Form the command string
 			ProcessStartInfo startInfo = new ProcessStartInfo();
-			startInfo.FileName = System.IO.Path.Combine(path2, @"Microsoft.NET\Framework\v2.0.50727\aspnet_regiis.exe");
+			startInfo.FileName = System.IO.Path.Combine(systemRoot, @"Microsoft.NET\Framework\v2.0.50727\aspnet_regiis.exe");
 			startInfo.Arguments = string.Format(@"-s {0}",
 				QuoteArgument(string.Format("{0}/ROOT/{1}", targetSite, targetVDir)));
 			// Do not show the console window
@@ -90,10 +90,10 @@ namespace MSSetupAction
 					if (dt.Rows.Count == 0)
 					{
 						// Form the path to the .NET framework 2.0
-						string path2 = System.Environment.GetEnvironmentVariable("SystemRoot");
+						string systemRoot = System.Environment.GetEnvironmentVariable("SystemRoot");
 						// Form the command string
 						ProcessStartInfo startInfo = new ProcessStartInfo();
-						startInfo.FileName = System.IO.Path.Combine(path2, @"Microsoft.NET\Framework\v2.0.50727\aspnet_regsql.exe");
+						startInfo.FileName = System.IO.Path.Combine(systemRoot, @"Microsoft.NET\Framework\v2.0.50727\aspnet_regsql.exe");
 						// Do not show the console window
 						startInfo.CreateNoWindow = true;
 						// And do not use the shell
@@ -255,8 +255,8 @@ namespace MSSetupAction
 		public void AddDirectorySecurity(string targetDirectory, FileSystemRights rights, AccessControlType controlType)
 		{
 			SecurityIdentifier sid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-			NTAccount NTuser = sid.Translate(typeof(NTAccount)) as NTAccount;
-			string userName = NTuser.Value;
+			NTAccount account = sid.Translate(typeof(NTAccount)) as NTAccount;
+			string userName = account.Value;
 			// Create a new DirectoryInfo object.
 			DirectoryInfo dInfo = new DirectoryInfo(targetDirectory);
 

@@ -148,8 +148,8 @@ namespace University.Workshop.DataAccess {
 				dbcon.Open();
 				int rowsAffected = updateUserCommand.ExecuteNonQuery();
 				
-				bool isInserted = rowsAffected > 0;
-				if(!isInserted) {
+				bool isUpdated = rowsAffected > 0;
+				if(!isUpdated) {
 					throw new DataAccessException("Error update information");
 				}
 			} catch ( SqlException e ) {
